@@ -18,5 +18,27 @@ namespace System
             destinationType = Nullable.GetUnderlyingType(destinationType) ?? destinationType;
             return destinationType.IsSimpleType() || TypeDescriptor.GetConverter(destinationType).CanConvertFrom(typeof(string));
         }
+
+        /// <summary>
+        /// Primitives, enums, string, decimal, DateTime, DateTimeOffset, TimeSpan and Guid.
+        /// </summary>
+        internal static bool IsSimpleType(this Type type)
+        {
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime) ||
+                type == typeof(DateTimeOffset) || type == typeof(TimeSpan) || type == typeof(Guid);
+        }
+
+        internal static bool IsNullable(this Type type)
+        {
+            return Nullable.GetUnderlyingType(type) != null;
+        }
+
+        /// <summary>
+        /// False for null and for a blank string.
+        /// </summary>
+        internal static bool HasVal(this object value)
+        {
+            return value != null && !(value is string text && string.IsNullOrWhiteSpace(text));
+        }
     }
 }

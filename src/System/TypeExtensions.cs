@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using VelraTro.Security;
 
 namespace System
 {
@@ -102,9 +103,8 @@ namespace System
                     var ps = TypeOrderProperties.GetOrAdd(type, t => t.GetProperties(flags).Where(p => !p.IsDefined(typeof(CommandIgnoreAttribute))).OrderBy(p => p.GetCustomAttribute<ColumnAttribute>(true)?.Order).ToArray());
                     pi = ps.FirstOrDefault(p => {
                         var col = p.GetCustomAttribute<ColumnAttribute>(true);
-                        // Assumes every Column attribute on a property has a Name; a Column with
-                        // only Order set would throw here.
-                        return col != null && col.Name.Equals(propertyName, StringComparison.OrdinalIgnoreCase);
+                        // A Column with only Order set has no Name and matches nothing.
+                        return col != null && string.Equals(col.Name, propertyName, StringComparison.OrdinalIgnoreCase);
                     });
                 }
 

@@ -43,7 +43,7 @@ namespace System.Drawing
         /// <param name="bytes">图片源素材。</param>
         /// <param name="size">指定图片显示大小。</param>
         /// <param name="isOnlyZoomOut">一是否只缩小。</param>
-        public static Image Zoom(byte[] bytes, Size size, bool isOnlyZoomOut = false)
+        public static Image Zoom(this byte[] bytes, Size size, bool isOnlyZoomOut = false)
         {
             return Zoom(new MemoryStream(bytes), size, isOnlyZoomOut);
         }
@@ -380,10 +380,10 @@ namespace System.Drawing
 
         public static MemoryStream ToStream(this Image img, ImageFormat format, int quality)
         {
-            // The stream is returned positioned at its end; callers reading it must reset Position
-            // first.
+            // The stream is returned rewound, ready to be read.
             var stream = new MemoryStream();
             img.SaveToStream(stream, format, quality);
+            stream.Position = 0;
 
             return stream;
         }

@@ -107,6 +107,10 @@ namespace VelraTro.Security
 
         public abstract Task<bool> WriteAsync(UpdateItem item);
 
+        public abstract Task<bool> WriteAsync(UpdateUserItemRequest item);
+
+        public abstract Task<bool> WriteAsync(UpdateBioDataRequest request);
+
         /// <summary>
         /// Request.Channel is used as the device serial number; unknown channels return false and
         /// publish nothing.

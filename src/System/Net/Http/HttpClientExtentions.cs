@@ -224,10 +224,10 @@ namespace System.Net.Http
 
                 try
                 {
-                    // Changes the timeout of the caller's shared HttpClient. HttpClient rejects a
-                    // Timeout change after its first request, so this throws on a client that has
-                    // already been used.
-                    client.Timeout = TimeSpan.FromMinutes(5);
+                    // HttpClient rejects a Timeout change after its first request, so the timeout
+                    // is set only while it differs.
+                    if (client.Timeout != TimeSpan.FromMinutes(5))
+                        client.Timeout = TimeSpan.FromMinutes(5);
 
                     using (var httpResponseMessage = await client.SendAsync(httpRequestMessage))
                     {
@@ -378,10 +378,9 @@ namespace System.Net.Http
                                 continue;
                             }
 
-                            // The wire name comes from JsonProperty.PropertyName when the
-                            // attribute is present, even if that name is null, and otherwise from
-                            // the property name.
-                            paramName = jsonAttr != null ? jsonAttr.PropertyName : item.Key;
+                            // The wire name comes from JsonProperty.PropertyName when it is set,
+                            // and otherwise from the property name.
+                            paramName = jsonAttr?.PropertyName ?? item.Key;
                         }
 
                         switch (paramFlag)
@@ -474,11 +473,8 @@ namespace System.Net.Http
                                     if (query == null)
                                         query = new NameValueCollection();
 
-                                    // The check uses the property name while Set and Add use
-                                    // paramName. When the two differ and the base URI already
-                                    // holds that key, Add appends a second value instead of
-                                    // replacing the first.
-                                    if (query.AllKeys.Contains(item.Key))
+                                    // A key the base URI already holds is replaced.
+                                    if (query.AllKeys.Contains(paramName))
                                         query.Set(paramName, item.Value.ToString());
                                     else
                                         query.Add(paramName, item.Value.ToString());

@@ -1,0 +1,6 @@
+namespace VelraTro.Model
+{
+    public interface IDependency
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace VelraTro.Security.Model
+{
+    public class AIListItem
+    {
+    }
+
+    public class AIStats
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace VelraTro.Security.Model
+{
+    public class HighFormworkSensor
+    {
+    }
+
+    public class HighFormworkType
+    {
+    }
+}

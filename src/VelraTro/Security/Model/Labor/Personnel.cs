@@ -1,0 +1,18 @@
+namespace VelraTro.Security.Model.Labor
+{
+    public class Personnel
+    {
+    }
+
+    public class IDCard
+    {
+    }
+
+    public class PushBaseUserItem
+    {
+    }
+
+    public class ProviderItem
+    {
+    }
+}

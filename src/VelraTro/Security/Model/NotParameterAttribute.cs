@@ -1,0 +1,9 @@
+using System;
+
+namespace VelraTro.Security.Model
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public class NotParameterAttribute : Attribute
+    {
+    }
+}

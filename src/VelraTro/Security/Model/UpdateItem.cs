@@ -1,0 +1,18 @@
+namespace VelraTro.Security.Model
+{
+    public class UpdateItem
+    {
+    }
+
+    public class UpdateUserItemRequest
+    {
+    }
+
+    public class UpdateBioDataRequest
+    {
+    }
+
+    public class UpdateEmployeeBioDataRequest
+    {
+    }
+}

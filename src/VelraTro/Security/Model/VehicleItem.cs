@@ -1,0 +1,10 @@
+namespace VelraTro.Security.Model
+{
+    public class VehicleItem
+    {
+    }
+
+    public class CarEvent
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace VelraTro.Security.ModelBinding
+{
+    public class ModelBindingResult
+    {
+    }
+}
