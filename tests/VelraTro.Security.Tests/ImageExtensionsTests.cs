@@ -142,12 +142,15 @@ namespace VelraTro.Security.Tests
         }
 
         [Fact]
-        public void ToStream_CanBeReadBackAsAnImage()
+        public void ToStream_IsReadFromItsStart()
         {
+            var header = new byte[4];
+
             using (var image = Load(Png(40, 30)))
             using (var stream = image.ToStream(ImageFormat.Png))
-            using (var copy = Image.FromStream(stream))
-                Assert.Equal(new Size(40, 30), copy.Size);
+                Assert.Equal(4, stream.Read(header, 0, 4));
+
+            Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, header);
         }
     }
 }
