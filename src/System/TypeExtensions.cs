@@ -279,8 +279,8 @@ namespace System
         }
 
         /// <summary>
-        /// Walks the base type chain comparing full names exactly; interfaces are compared by short
-        /// name and the match returned is the starting type.
+        /// Walks the base type chain comparing full names exactly; interfaces are compared by full
+        /// name too and the match returned is the starting type.
         /// </summary>
         public static bool AssignableToTypeName(this Type type, string fullTypeName, bool searchInterfaces, [System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out Type? match)
         {
@@ -300,7 +300,7 @@ namespace System
                 Type[] interfaces = type.GetInterfaces();
                 foreach (Type type3 in interfaces)
                 {
-                    if (string.Equals(type3.Name, fullTypeName, StringComparison.Ordinal))
+                    if (string.Equals(type3.FullName, fullTypeName, StringComparison.Ordinal))
                     {
                         match = type;
                         return true;

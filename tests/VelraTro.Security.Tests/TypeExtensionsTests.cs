@@ -123,8 +123,8 @@ namespace VelraTro.Security.Tests
         {
             Assert.True(typeof(SensorReading).AssignableToTypeName(typeof(Reading).FullName, false, out var match));
             Assert.Equal(typeof(Reading), match);
-            Assert.True(typeof(SensorReading).AssignableToTypeName("IRecord", true));
-            Assert.False(typeof(SensorReading).AssignableToTypeName("IRecord", false));
+            Assert.True(typeof(SensorReading).AssignableToTypeName(typeof(IRecord).FullName, true));
+            Assert.False(typeof(SensorReading).AssignableToTypeName(typeof(IRecord).FullName, false));
         }
 
         [Fact]
