@@ -284,23 +284,23 @@ namespace System
         /// </summary>
         public static bool AssignableToTypeName(this Type type, string fullTypeName, bool searchInterfaces, [System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out Type? match)
         {
-            Type? type2 = type;
-            while (type2 != null)
+            Type? current = type;
+            while (current != null)
             {
-                if (string.Equals(type2.FullName, fullTypeName, StringComparison.Ordinal))
+                if (string.Equals(current.FullName, fullTypeName, StringComparison.Ordinal))
                 {
-                    match = type2;
+                    match = current;
                     return true;
                 }
 
-                type2 = type2.BaseType();
+                current = current.BaseType();
             }
             if (searchInterfaces)
             {
                 Type[] interfaces = type.GetInterfaces();
-                foreach (Type type3 in interfaces)
+                foreach (Type interfaceType in interfaces)
                 {
-                    if (string.Equals(type3.FullName, fullTypeName, StringComparison.Ordinal))
+                    if (string.Equals(interfaceType.FullName, fullTypeName, StringComparison.Ordinal))
                     {
                         match = type;
                         return true;
