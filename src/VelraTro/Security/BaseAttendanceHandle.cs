@@ -41,8 +41,7 @@ namespace VelraTro.Security
             {
                 // An unknown device gets SqlDateTime.MaxValue (9999-12-31 23:59:59.997) for every
                 // stamp, the latest date SQL Server datetime can hold.
-                SqlDateTime sqlDateTime = SqlDateTime.MaxValue;
-                DateTime maxTime = sqlDateTime.Value;
+                DateTime maxTime = SqlDateTime.MaxValue.Value;
 
                 return new AttendanceSetting
                 {
