@@ -76,7 +76,7 @@ namespace VelraTro.Security
             DeviceItem device = await GetDeviceAsync(item.Sn);
             if (device.HasVal())
             {
-                ((SimplePersonnel)item).Pin = await GetPinAsync(device.OrgId, item.EmployeePin);
+                item.Pin = await GetPinAsync(device.OrgId, item.EmployeePin);
                 // Save Image
                 if (item.FileData != null && item.FileData.Length > 0)
                 {
@@ -84,7 +84,7 @@ namespace VelraTro.Security
                     // images/attendance/photo/20240105/{owner}/{orgId}/{pin}/20240105083012345.jpg;
                     // millisecond file names keep punches apart, but two at the same millisecond
                     // overwrite.
-                    item.FileName = Path.Combine("images", "attendance", "photo", item.Time.ToString("yyyyMMdd"), device.Owner.ToString(), device.OrgId.ToString(), ((SimplePersonnel)item).Pin.ToString(), $"{item.Time:yyyyMMddHHmmssfff}.jpg");
+                    item.FileName = Path.Combine("images", "attendance", "photo", item.Time.ToString("yyyyMMdd"), device.Owner.ToString(), device.OrgId.ToString(), item.Pin.ToString(), $"{item.Time:yyyyMMddHHmmssfff}.jpg");
                     string file = Path.Combine(Environment.CurrentDirectory, item.FileName);
                     FileInfo fileInfo = new FileInfo(file);
                     // WriteAllBytesAsync fails if the folder is missing, so it is created first.
