@@ -17,24 +17,19 @@ namespace System.Drawing
 
         static ImageExtensions()
         {
-            htExtensionFormatDescription = null;
+            htExtensionFormatDescription = new Hashtable();
 
-            if (htExtensionFormatDescription == null || htExtensionFormatDescription.Count == 0)
-            {
-                if (htExtensionFormatDescription == null) htExtensionFormatDescription = new Hashtable();
-
-                htExtensionFormatDescription.Add("BMP", "BMP");
-                htExtensionFormatDescription.Add("DIB", "BMP");
-                htExtensionFormatDescription.Add("RLE", "BMP");
-                htExtensionFormatDescription.Add("JPG", "JPEG");
-                htExtensionFormatDescription.Add("JPEG", "JPEG");
-                htExtensionFormatDescription.Add("JPE", "JPEG");
-                htExtensionFormatDescription.Add("JFIF", "JPEG");
-                htExtensionFormatDescription.Add("GIF", "GIF");
-                htExtensionFormatDescription.Add("TIF", "TIFF");
-                htExtensionFormatDescription.Add("TIFF", "TIFF");
-                htExtensionFormatDescription.Add("PNG", "PNG");
-            }
+            htExtensionFormatDescription.Add("BMP", "BMP");
+            htExtensionFormatDescription.Add("DIB", "BMP");
+            htExtensionFormatDescription.Add("RLE", "BMP");
+            htExtensionFormatDescription.Add("JPG", "JPEG");
+            htExtensionFormatDescription.Add("JPEG", "JPEG");
+            htExtensionFormatDescription.Add("JPE", "JPEG");
+            htExtensionFormatDescription.Add("JFIF", "JPEG");
+            htExtensionFormatDescription.Add("GIF", "GIF");
+            htExtensionFormatDescription.Add("TIF", "TIFF");
+            htExtensionFormatDescription.Add("TIFF", "TIFF");
+            htExtensionFormatDescription.Add("PNG", "PNG");
         }
 
         /// <summary>
