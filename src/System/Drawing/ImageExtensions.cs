@@ -139,9 +139,6 @@ namespace System.Drawing
                     if (img != null) img.Dispose();
                     throw e;
                 }
-                finally
-                {
-                }
             }
             catch (System.Exception ex)
             {
@@ -252,9 +249,6 @@ namespace System.Drawing
                 {
                     if (img != null) img.Dispose();
                     throw e;
-                }
-                finally
-                {
                 }
             }
             catch (System.Exception ex)
