@@ -719,17 +719,17 @@ namespace System.Net.Http
                 case PrimitiveTypeCode.UInt32:
                     // Every integer type narrower than long, and char as well, gets a boxed int 0
                     // as its default. This is why ValueEquals has to compare across types.
-                    return Convert.ToInt32(0);
+                    return 0;
 
                 case PrimitiveTypeCode.Int64:
                 case PrimitiveTypeCode.UInt64:
-                    return Convert.ToInt64(0);
+                    return 0L;
 
                 case PrimitiveTypeCode.Single:
-                    return Convert.ToSingle(0);
+                    return 0f;
 
                 case PrimitiveTypeCode.Double:
-                    return Convert.ToDouble(0);
+                    return 0d;
 
                 case PrimitiveTypeCode.Decimal:
                     return new decimal(0);
